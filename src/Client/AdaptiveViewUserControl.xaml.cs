@@ -472,7 +472,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
                 return;
             }
             
-            var message = Resources.Resources.MaximumCameraWarningMessage;
+            var message = VideoOS.Plugins.AdaptiveView.Resources.Resources.MaximumCameraWarningMessage;
             SendSmartClientMessageCommand(message, SmartClientMessageDataType.Information);
             _hasShownLimitWarning = true;
         }

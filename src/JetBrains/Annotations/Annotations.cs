@@ -3,6 +3,27 @@ using System;
 namespace JetBrains.Annotations
 {
     /// <summary>
+    /// Marks an element whose value can be null, so analysis asks for a null check before use.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+        AttributeTargets.Delegate | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class CanBeNullAttribute : Attribute { }
+
+    /// <summary>
+    /// Marks an element whose value is never null, so analysis flags a null passed or returned.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+        AttributeTargets.Delegate | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class NotNullAttribute : Attribute { }
+
+    /// <summary>
+    /// Marks a parameter or method as holding a path to a file or folder; the AspMvc view
+    /// attributes below derive from it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class PathReferenceAttribute : Attribute { }
+
+    /// <summary>
     /// Marks a method whose named parameter is a composite format string, so analysis can check its
     /// placeholders against the arguments.
     /// </summary>
