@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
@@ -26,6 +28,27 @@ namespace VideoOS.Plugins.AdaptiveView.Tests
             VideoOS.Platform.Configuration.Instance.SystemItems.Clear();
             VideoOS.Platform.Configuration.Instance.ItemConfigurations.Clear();
             SequenceDataSource.Recordings.Clear();
+        }
+
+        /// <summary>
+        /// Adds the system's camera tree, system, server and hardware, with this many cameras under
+        /// the hardware, and returns the hardware's list of cameras.
+        /// </summary>
+        internal static List<Item> AddCameraTree(int cameras)
+        {
+            var system = NewCamera();
+            var server = NewCamera();
+            var hardware = NewCamera();
+            system.GetChildren().Add(server);
+            server.GetChildren().Add(hardware);
+            hardware.GetChildren().AddRange(Enumerable.Range(0, cameras).Select(_ => NewCamera()));
+            VideoOS.Platform.Configuration.Instance.SystemItems.Add(system);
+            return hardware.GetChildren();
+        }
+
+        internal static Item NewCamera()
+        {
+            return new Item(new FQID(Guid.NewGuid(), Kind.Camera), "Camera");
         }
     }
 }
