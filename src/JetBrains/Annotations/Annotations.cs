@@ -17,7 +17,7 @@ namespace JetBrains.Annotations
     public sealed class NotNullAttribute : Attribute { }
 
     /// <summary>
-    /// Marks a parameter or method as holding a path to a file or folder; the AspMvc view
+    /// Marks a parameter as holding a path to a file or folder; the AspMvc view
     /// attributes below derive from it.
     /// </summary>
     [AttributeUsage(AttributeTargets.Parameter)]
