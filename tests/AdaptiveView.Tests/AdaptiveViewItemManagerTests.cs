@@ -4,7 +4,6 @@ using System.Linq;
 using VideoOS.Platform;
 using VideoOS.Platform.Messaging;
 using VideoOS.Plugins.AdaptiveView.Client;
-using VideoOS.Plugins.AdaptiveView.Telemetry;
 using Xunit;
 
 namespace VideoOS.Plugins.AdaptiveView.Tests
