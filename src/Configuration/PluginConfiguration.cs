@@ -76,10 +76,11 @@ namespace VideoOS.Plugins.AdaptiveView.Configuration
             }
             else
             {
-                // Replacing FQID on an item already in the HashSet changes its hash without
-                // rehashing, so later set lookups by FQID may miss it.
+                // The entry leaves the HashSet while its FQID, and so its hash, changes.
+                ViewItems.Remove(existing);
                 existing.FQID = fqid;
                 existing.Data = data;
+                ViewItems.Add(existing);
             }
             _dirty = true;
             return existing;

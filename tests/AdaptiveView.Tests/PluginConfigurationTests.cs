@@ -8,7 +8,7 @@ namespace VideoOS.Plugins.AdaptiveView.Tests
     public class PluginConfigurationTests
     {
         [Fact]
-        public void AddOrUpdateViewItem_WithAKnownObjectId_UpdatesThatEntry()
+        public void AddOrUpdateViewItem_WithAKnownObjectId_UpdatesThatEntry_WhichCanThenBeRemoved()
         {
             var objectId = Guid.NewGuid();
             var configuration = new PluginConfiguration();
@@ -20,6 +20,9 @@ namespace VideoOS.Plugins.AdaptiveView.Tests
             var entry = Assert.Single(configuration.ViewItems);
             Assert.Equal(moved, entry.FQID);
             Assert.Equal("new", entry.Data);
+
+            configuration.RemoveViewItem(moved);
+            Assert.Empty(configuration.ViewItems);
         }
 
         [Fact]
