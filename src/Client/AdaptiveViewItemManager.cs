@@ -92,8 +92,8 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             var items = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(AdaptiveViewPluginDefinition.AdaptiveViewPluginId,
                 null, AdaptiveViewPluginDefinition.AdaptiveViewPluginKind);
             
-            // A null result also takes this branch, because null != 0 is true.
-            if (items?.Count != 0)
+            // A null result takes the else branch, because null > 0 is false.
+            if (items?.Count > 0)
             {
                 _configItems = items;
             }

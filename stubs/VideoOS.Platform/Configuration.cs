@@ -42,11 +42,12 @@ namespace VideoOS.Platform
 
         /// <summary>
         /// The plug-in's items of the kind; the stand-in keeps them flat, so parent is not used.
+        /// A null list that the host's side stored is answered as null.
         /// </summary>
         public List<Item> GetItemConfigurations(Guid pluginId, Item parent, Guid kind)
         {
             return ItemConfigurations.TryGetValue(pluginId, out var items)
-                ? items.Where(item => item.FQID.Kind == kind).ToList()
+                ? items?.Where(item => item.FQID.Kind == kind).ToList()
                 : new List<Item>();
         }
 

@@ -36,10 +36,14 @@ namespace VideoOS.Plugins.AdaptiveView.Tests
             Assert.Equal(new[] { configured.FQID }, manager.RelatedCameraIds);
         }
 
-        [Fact]
-        public void PropertiesLoaded_WithoutItemConfigurations_TakesTheFirst100CamerasAndCountsAll()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PropertiesLoaded_WithoutItemConfigurations_TakesTheFirst100CamerasAndCountsAll(bool lookupGivesNull)
         {
             var cameras = Host.AddCameraTree(101);
+            if (lookupGivesNull)
+                VideoOS.Platform.Configuration.Instance.ItemConfigurations[AdaptiveViewPluginDefinition.AdaptiveViewPluginId] = null;
             var manager = GenerateManager();
 
             manager.PropertiesLoaded();
