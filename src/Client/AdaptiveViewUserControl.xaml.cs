@@ -154,6 +154,8 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             _itemsInDisplay.AddRange(_itemsInMemory);
             
             UpdateView();
+            // Every camera is shown now, so the next ranking is drawn even if it equals the last.
+            _forceRefresh = true;
             ValidateCameraLimitState();
             // Sequences are rebuilt for the new camera set so the next refresh queries the right
             // sources.
