@@ -319,7 +319,8 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             var cameraSorting = _cameraSortManager.Sort(sourceSequenceDictionary);
 
             // The time has changed and if the view is playing we want to count that as "playing"
-            if (IsViewPlaying() && !_hasPlayedBefore)
+            var isFirstPlay = IsViewPlaying() && !_hasPlayedBefore;
+            if (isFirstPlay)
             {
                 _adaptiveViewAnalyzer.AddData(cameraSorting.Count, _currentPlaybackTime);
                 _hasPlayedBefore = true;
@@ -330,7 +331,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             if(!_forceRefresh && HasNoUpdates(cameraSorting))
                 return;
             
-            if (IsViewPlaying())
+            if (IsViewPlaying() && !isFirstPlay)
             {
                 _adaptiveViewAnalyzer.AddData(cameraSorting.Count, _currentPlaybackTime);
             }

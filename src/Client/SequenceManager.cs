@@ -35,8 +35,9 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             _sourceSequences.Clear();
             foreach (var item in items)
             {
-                // If fetching for an item throws, including the Add for a duplicate item, that
-                // item is skipped. Later rebuilds reuse only the stored keys, so it stays out.
+                // If fetching for an item throws, that item is kept with no sequences, so a later
+                // rebuild, which reuses the stored keys, fetches it again. A duplicate item keeps its
+                // first list.
                 try
                 {
                     var sequenceList = new SequenceDataSource(item)
@@ -54,6 +55,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
                 catch (Exception)
                 {
                     // catch connection exceptions
+                    _sourceSequences.TryAdd(item, new List<SequenceData>());
                 }
             }
 
