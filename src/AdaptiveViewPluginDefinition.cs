@@ -29,7 +29,7 @@ namespace VideoOS.Plugins.AdaptiveView
         /// </summary>
         internal static Guid AdaptiveViewPluginId = new Guid("f7e69ec5-ad8e-4aa8-b493-4559f8a1f161");
         internal static Guid AdaptiveViewPluginKind = new Guid("b8852fc7-66b5-47c5-987d-aa56ee17c935");
-        internal static Guid AdaptiveViewItemPlugin = new Guid("ff9120c5-a7aa-4bb3-837b-d1505dd7004c");
+        internal static Guid AdaptiveViewItemPluginId = new Guid("ff9120c5-a7aa-4bb3-837b-d1505dd7004c");
 
         private readonly OemResourcesController _oemResourcesController = new OemResourcesController();
 

@@ -114,26 +114,26 @@ namespace VideoOS.Plugins.AdaptiveView.Client
         [NotNull]
         private IEnumerable<Item> GetCameras(int howMany)
         {
-            var serverItem =
+            var systemItem =
                 VideoOS.Platform.Configuration
                     .Instance
                     .GetItemsByKind(Kind.Camera, ItemHierarchy.SystemDefined)
                     .First();
 
-            var serverHardwareDevice =
+            var serverItem =
+                systemItem
+                .GetChildren()
+                .First();
+
+            var hardwareItem =
                 serverItem
                 .GetChildren()
                 .First();
 
-            var firstCamera =
-                serverHardwareDevice
-                .GetChildren()
-                .First();
-
-            var cameras = firstCamera.GetChildren().Take(howMany);
+            var cameras = hardwareItem.GetChildren().Take(howMany);
             // The count comes from a second GetChildren call, while the cameras above are
             // evaluated lazily.
-            TotalAmountOfCamera = firstCamera.GetChildren().Count;
+            TotalAmountOfCamera = hardwareItem.GetChildren().Count;
 
             return cameras;
         }

@@ -41,7 +41,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             }
         }
 
-        public override Guid Id => AdaptiveViewPluginDefinition.AdaptiveViewItemPlugin;
+        public override Guid Id => AdaptiveViewPluginDefinition.AdaptiveViewItemPluginId;
         public override Image Icon => Icons.Icons.Adaptive_View;
         public override string Name => Resources.Resources.AdaptiveViewItem;
 

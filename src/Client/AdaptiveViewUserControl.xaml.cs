@@ -362,15 +362,15 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             
             // Maps each displayed camera to the layout slot matching its rank; ToDictionary throws
             // if two displayed items share an FQID.
-            var displayStatus = 0;
-            var itemDictionary = _itemsInDisplay.ToDictionary(key => ((Item)key.Tag).FQID, value => viewLayout[displayStatus++]);
+            var displayIndex = 0;
+            var itemDictionary = _itemsInDisplay.ToDictionary(key => ((Item)key.Tag).FQID, value => viewLayout[displayIndex++]);
             var viewItemPosition = new List<Rectangle>();
             
             // Positions must stay parallel to _itemsInMemory; hidden cameras get a zero-sized
             // rectangle instead of being removed, so their tiles stay loaded.
-            for (var memoryStatus = 0; memoryStatus < _itemsInMemory.Count; memoryStatus++)
+            for (var memoryIndex = 0; memoryIndex < _itemsInMemory.Count; memoryIndex++)
             {
-                var viewItem = _itemsInMemory[memoryStatus];
+                var viewItem = _itemsInMemory[memoryIndex];
                 if (itemDictionary.TryGetValue(((Item)viewItem.Tag).FQID, out var value))
                     viewItemPosition.Add(value);
                 else
@@ -398,13 +398,13 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             var viewItemConfiguration = _viewItemManager.Configuration.FindViewItem(item)?.Data;
             
             // Saved tile settings take precedence; without them a plain camera item is created.
-            VideoOS.Platform.Client.ViewControlItem div = !string.IsNullOrEmpty(viewItemConfiguration) 
+            VideoOS.Platform.Client.ViewControlItem viewControlItem = !string.IsNullOrEmpty(viewItemConfiguration) 
                 ? new DataViewControlItem(position, viewItemConfiguration) 
                 : (VideoOS.Platform.Client.ViewControlItem)new CameraViewControlItem(position, item.FQID);
             
             // Tag carries the Item so later code can match tiles back to cameras by FQID.
-            div.Tag = item;
-            return div;
+            viewControlItem.Tag = item;
+            return viewControlItem;
         }
 
         private IEnumerable<VideoOS.Platform.Client.ViewControlItem> PreloadAllItems(List<Item> items)

@@ -13,7 +13,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
     /// </summary>
     public class CameraSortManager : ICameraSortManager
     {
-        [NotNull] private ISequenceSortStrategy _iSequenceSortStrategy;
+        [NotNull] private ISequenceSortStrategy _sequenceSortStrategy;
         [NotNull] private readonly SortStrategyFactory _sortStrategyFactory;
 
         public CameraSortManager([NotNull] SortStrategyFactory sortStrategyFactory)
@@ -21,7 +21,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             _sortStrategyFactory = sortStrategyFactory;
             // A default strategy is set at construction so Sort works before any ChangeStrategy
             // call.
-            _iSequenceSortStrategy = _sortStrategyFactory.GetDefaultStrategy();
+            _sequenceSortStrategy = _sortStrategyFactory.GetDefaultStrategy();
         }
         
         /// <summary>
@@ -35,14 +35,14 @@ namespace VideoOS.Plugins.AdaptiveView.Client
                 throw new ArgumentNullException(nameof(sourceSequenceDictionary));
             
             // The result order is the ranking that decides which tile gets which layout slot.
-            return _iSequenceSortStrategy.SortSequences(sourceSequenceDictionary);
+            return _sequenceSortStrategy.SortSequences(sourceSequenceDictionary);
         }
 
         public void ChangeStrategy([NotNull] string key)
         {
             // Takes effect on the next Sort call; how an unknown key is handled is up to the
             // factory.
-            _iSequenceSortStrategy = _sortStrategyFactory.GetStrategy(key);
+            _sequenceSortStrategy = _sortStrategyFactory.GetStrategy(key);
         }
     }
 }

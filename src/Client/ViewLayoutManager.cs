@@ -74,18 +74,18 @@ namespace VideoOS.Plugins.AdaptiveView.Client
 
         private List<Rectangle> CreateGrid(int columns, int rows)
         {
-            var tempArray = Enumerable.Range(0, columns * rows).Select(_ => Rectangle.Empty).ToList();
+            var grid = Enumerable.Range(0, columns * rows).Select(_ => Rectangle.Empty).ToList();
             // Integer division drops the remainder. Three rows give 333 units each, leaving a
             // 1-unit strip unused.
             var height = 1000 / rows;
-            for (int i = 0, y = 1000 / columns; i < rows; i++)
+            for (int i = 0, width = 1000 / columns; i < rows; i++)
             {
-                for (int j = 0, x = y; j < columns; j++)
+                for (int j = 0; j < columns; j++)
                 {
-                    tempArray[i * columns + j] = new Rectangle(x * j, height * i, x, height);
+                    grid[i * columns + j] = new Rectangle(width * j, height * i, width, height);
                 }
             }
-            return tempArray;
+            return grid;
         }
     }
 }
