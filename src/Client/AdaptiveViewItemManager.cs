@@ -60,8 +60,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
         /// </summary>
         private object ConfigurationChangedHandler(Message message, FQID destination, FQID sender)
         {
-            var cameras = GetCameras(MaxCameraLimit).ToList();
-            _configItems = cameras;
+            _configItems = GetCameras(MaxCameraLimit).ToList();
             SaveProperties();
             return null;
         }
@@ -147,8 +146,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
 
             // Each generated control gets its own collaborators, while the manager and analyzer
             // are shared.
-            var viewItemUC = new AdaptiveViewUserControl(this, sequenceManager, viewLayoutManager, cameraSortManager, _adaptiveViewAnalyzer);
-            return viewItemUC;
+            return new AdaptiveViewUserControl(this, sequenceManager, viewLayoutManager, cameraSortManager, _adaptiveViewAnalyzer);
         }
     }
 }

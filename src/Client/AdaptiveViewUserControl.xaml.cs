@@ -91,8 +91,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
         {
             // Layout rectangles use a 0-1000 coordinate space, so this single rectangle fills the
             // whole view.
-            var viewControl = ClientControl.Instance.GenerateViewControl(new List<VideoOS.Platform.Client.ViewControlItem>(), new List<Rectangle> {new Rectangle(0, 0, 1000, 1000)}, WindowInformation);
-            return viewControl;
+            return ClientControl.Instance.GenerateViewControl(new List<VideoOS.Platform.Client.ViewControlItem>(), new List<Rectangle> {new Rectangle(0, 0, 1000, 1000)}, WindowInformation);
         }
         
         public override void Init()
@@ -400,7 +399,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
             // Saved tile settings take precedence; without them a plain camera item is created.
             VideoOS.Platform.Client.ViewControlItem viewControlItem = !string.IsNullOrEmpty(viewItemConfiguration) 
                 ? new DataViewControlItem(position, viewItemConfiguration) 
-                : (VideoOS.Platform.Client.ViewControlItem)new CameraViewControlItem(position, item.FQID);
+                : new CameraViewControlItem(position, item.FQID);
             
             // Tag carries the Item so later code can match tiles back to cameras by FQID.
             viewControlItem.Tag = item;
@@ -464,7 +463,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
         {
             // Up to 100 cameras no warning applies and the shared flag is reset so a later excess
             // warns again.
-            if (_viewItemManager.TotalAmountOfCamera <= 100)
+            if (_viewItemManager.TotalAmountOfCamera <= AdaptiveViewItemManager.MaxCameraLimit)
             {
                 _hasShownLimitWarning = false;
                 return;

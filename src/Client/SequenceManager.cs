@@ -44,7 +44,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
                         .GetData(centerTime, TimeSpan.FromHours(MaxHoursBefore), MaxSequencesBefore,
                             TimeSpan.FromHours(MaxHoursAfter), MaxSequencesAfter,
                             DataType.SequenceTypeGuids.RecordingSequence,
-                            true).Cast<object>()
+                            true)
                         .Select(s => s as SequenceData)
                         .ToList();
 

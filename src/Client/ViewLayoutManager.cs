@@ -65,7 +65,7 @@ namespace VideoOS.Plugins.AdaptiveView.Client
                     _layoutArray = CreateGrid(5, 5);
                     break;
                 default:
-                    _layoutArray = CreateGrid((int)Math.Ceiling(squareResult), (int)Math.Ceiling(squareResult));
+                    _layoutArray = CreateGrid((int)roundedObjectsResult, (int)roundedObjectsResult);
                     break;
             }
 
